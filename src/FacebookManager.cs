@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+/// <summary>
+/// No members; it does nothing at runtime.
+/// </summary>
+public class FacebookManager : MonoBehaviour
+{
+    
+}
