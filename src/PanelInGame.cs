@@ -68,7 +68,7 @@ public class PanelInGame : MonoBehaviour
     }
 
     // Only counted missions fill stars; the All* kinds show no star progress here.
-    if (level.missionType == LevelData.MissionType.Intake ||
+    if (level.missionType == LevelData.MissionType.Score ||
         level.missionType == LevelData.MissionType.Fish ||
         level.missionType == LevelData.MissionType.Rats ||
         level.missionType == LevelData.MissionType.Pigeons ||
@@ -111,7 +111,7 @@ public class PanelInGame : MonoBehaviour
     if (iconMission)
     {
       // Mission types without a case here keep the previous icon.
-      if (level.missionType == LevelData.MissionType.Intake)
+      if (level.missionType == LevelData.MissionType.Score)
       {
         iconMission.spriteName = "icon_kcal";
       }

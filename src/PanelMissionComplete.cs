@@ -131,7 +131,7 @@ public class PanelMissionComplete : MonoBehaviour
 		smokeParticles.SetActive(false);
 
 		//Show what it's needed
-		if(level.missionType == LevelData.MissionType.Kcal 
+		if(level.missionType == LevelData.MissionType.Score 
 		   || level.missionType == LevelData.MissionType.Fish
 		   || level.missionType == LevelData.MissionType.Rats
 		   || level.missionType == LevelData.MissionType.Pigeons

@@ -116,7 +116,7 @@ public class PanelMissionPreview : MonoBehaviour
 		krownRoot.SetActive(false);
 		starsRoot.SetActive(false);
 		
-		if(mLevel.missionType == LevelData.MissionType.Kcal 
+		if(mLevel.missionType == LevelData.MissionType.Score 
 		   || mLevel.missionType == LevelData.MissionType.Fish
 		   || mLevel.missionType == LevelData.MissionType.Rats
 		   || mLevel.missionType == LevelData.MissionType.Pigeons
@@ -165,7 +165,7 @@ public class PanelMissionPreview : MonoBehaviour
 		// Types without a branch here, such as Dogs, keep whatever sprite was set before.
 		if(iconMission)
 		{
-			if(mLevel.missionType == LevelData.MissionType.Kcal)
+			if(mLevel.missionType == LevelData.MissionType.Score)
 			{
 				iconMission.spriteName = "icon_kcal";
 			}
@@ -203,7 +203,7 @@ public class PanelMissionPreview : MonoBehaviour
 		// bar.
 		if(missionObjectiveBar)
 		{
-			if(mLevel.missionType == LevelData.MissionType.Kcal)
+			if(mLevel.missionType == LevelData.MissionType.Score)
 			{
 				missionObjectiveBar.spriteName = "mission_objective_bar_kcal";
 			}
