@@ -15,12 +15,17 @@ public class UICamera : MonoBehaviour
 	public static GameObject fallThrough;
 
 	/// <summary>
-	/// Host-only: a tap on a widget; sends OnClick to it. False when dropped (touch is off or the
-	/// target is not shown).
+	/// Host-only: a tap on a widget; sends OnClick to it. False when dropped (touch is off, the
+	/// target is not shown, or its collider is off: NGUI only hits widgets by their colliders).
 	/// </summary>
 	public static bool Click(GameObject target)
 	{
 		if (!TouchAllowed() || !target || !target.activeInHierarchy)
+		{
+			return false;
+		}
+		Collider collider = target.GetComponent<Collider>();
+		if (collider && !collider.enabled)
 		{
 			return false;
 		}

@@ -50,11 +50,12 @@ public static class Unibiller
 	private static UnibillUpdater mUpdater;
 
 	/// <summary>
-	/// Host-only: the items the store sells.
+	/// Host-only: the items the store sells; nothing of them is bought yet.
 	/// </summary>
 	public static void SetInventory(params PurchasableItem[] items)
 	{
 		mItems = items ?? new PurchasableItem[0];
+		mPurchaseCounts.Clear();
 	}
 
 	/// <summary>
