@@ -46,6 +46,8 @@ public class LevelController : MonoBehaviour
             mScore = value;
             // Fires on every change, including the reset to 0.
             LevelController.OnScoreUpdated(value);
+            // A Score mission's progress is the score itself.
+            UpdateMissionScore();
         }
     }
 
