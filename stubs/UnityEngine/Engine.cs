@@ -543,11 +543,16 @@ namespace UnityEngine
 			FlushDestroyed();
 		}
 
+		/// <summary>
+		/// The scripts enabled when the pass begins; one enabled during the pass waits for the
+		/// next frame, and one disabled or destroyed meanwhile is skipped.
+		/// </summary>
 		private static void CallAll(string message)
 		{
-			foreach (MonoBehaviour mb in sBehaviours.ToArray())
+			List<MonoBehaviour> ready = sBehaviours.FindAll(mb => mb.mStarted && mb.mEnabledState && !mb.mDestroyed);
+			foreach (MonoBehaviour mb in ready)
 			{
-				if (mb.mStarted && mb.mEnabledState && !mb.mDestroyed)
+				if (mb.mEnabledState && !mb.mDestroyed)
 				{
 					Invoke(mb, message, null, false);
 				}
