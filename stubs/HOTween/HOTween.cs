@@ -105,11 +105,6 @@ namespace Holoville.HOTween
 			mStart = Value;
 		}
 
-		public bool isComplete
-		{
-			get { return mComplete; }
-		}
-
 		private Vector3 Value
 		{
 			get { return mProperty != null ? (Vector3)mProperty.GetValue(mTarget, null) : (Vector3)mField.GetValue(mTarget); }

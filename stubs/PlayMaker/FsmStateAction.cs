@@ -30,11 +30,6 @@ namespace HutongGames.PlayMaker
 			get { return mFsm != null ? mFsm.GameObject : null; }
 		}
 
-		public bool Finished
-		{
-			get { return mFinished; }
-		}
-
 		public virtual void Reset()
 		{
 		}

@@ -88,10 +88,5 @@ namespace UnityEngine
 			}
 			mCoroutines.Clear();
 		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 }

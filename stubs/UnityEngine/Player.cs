@@ -307,14 +307,6 @@ namespace UnityEngine
 		}
 		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
 
-		public static bool HasKey(string key) { return sValues.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			sValues.Remove(key);
-			Save();
-		}
-
 		public static void DeleteAll()
 		{
 			sValues.Clear();

@@ -130,11 +130,6 @@ namespace UnityEngine
 			return point - position;
 		}
 
-		public Vector3 TransformPoint(Vector3 point)
-		{
-			return position + point;
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return mChildren.ToArray().GetEnumerator();
