@@ -94,6 +94,7 @@ public class LevelManager : MonoBehaviour, IEnumerable {
     // Only the first instance builds the world and level lists; a duplicate is destroyed before it
     // can add entries twice.
     if (!mInstance) {
+      mInstance = this;
       LoadLevelData();
     } else {
       Destroy(gameObject);
