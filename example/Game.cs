@@ -211,6 +211,8 @@ public class Game
 		GameObject loading = Make("Loading", mUi);
 		loadingSet = Panel("loading", loading.transform, false);
 		Label("caption", loadingSet.transform, "Loading...");
+		// While loading covers the screen, the UI takes no input; get-ready gives it back.
+		Graph(loadingSet.gameObject).AddState("Covering", new EnableInput { gameObject = Target(uiCamera.gameObject) });
 		Add<PanelLoading>(loading, p => p.loading = loadingSet);
 
 		GameObject panel = Make("MissionPreview", mUi);
@@ -264,6 +266,14 @@ public class Game
 			s.transitionOut = fadeOut;
 		});
 		Label("caption", content.transform, "Jump to start running");
+		Graph(content).AddState("Ready", new EnableInput
+		{
+			gameObject = Target(uiCamera.gameObject),
+			enableMouse = true,
+			enableTouch = true,
+			enableKeyboard = true,
+			enableController = true
+		});
 		PanelGetReady panelGetReady = null;
 		Button("back", content.transform, () => panelGetReady.OnBackClick());
 		Add<AndroidBackButton>(content, b => b.target = getReady);

@@ -60,6 +60,7 @@ public class MenuJobTests : GameTest
 		Type("click play", "wait 30", "level 1", "wait 30", "click play", "wait 25");
 		Assert.False(game.previewSet.gameObject.activeSelf);
 		Assert.True(game.loadingSet.gameObject.activeSelf);
+		Assert.False(game.uiCamera.useTouch);
 		Assert.Null(GameObject.FindGameObjectWithTag("Level"));
 
 		Type("wait 2s");
@@ -67,6 +68,7 @@ public class MenuJobTests : GameTest
 		Assert.True(GameObject.FindGameObjectWithTag("Level").activeInHierarchy);
 		Assert.False(game.loadingSet.gameObject.activeSelf);
 		Assert.True(game.getReadyFade.gameObject.activeSelf);
+		Assert.True(game.uiCamera.useTouch);
 		Assert.False(game.backgroundSet.gameObject.activeSelf);
 		Assert.False(game.levelSelectSet.gameObject.activeSelf);
 		Assert.Empty(Host.errors);
