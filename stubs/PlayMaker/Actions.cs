@@ -1,5 +1,5 @@
 // Stand-ins for PlayMaker's built-in actions (HutongGames.PlayMaker.Actions) that the host's
-// graphs use: SendMessage, Wait, SetProperty, ActivateGameObject and SendEvent. The constructors
+// graphs use: SendMessage, Wait, SetProperty and ActivateGameObject. The constructors
 // are host-only conveniences; the fields are what the editor would show.
 using System;
 using System.Reflection;
@@ -248,71 +248,6 @@ namespace HutongGames.PlayMaker.Actions
 				go.SetActive(activate.Value);
 			}
 			Finish();
-		}
-	}
-
-	/// <summary>
-	/// Sends an event to another PlayMakerFSM (this one when none is given), at once or after
-	/// delay seconds (game time, or real time if realTime is set).
-	/// </summary>
-	public class SendEvent : FsmStateAction
-	{
-		public PlayMakerFSM target;
-		public FsmString sendEvent;
-		public FsmFloat delay;
-		public bool realTime;
-
-		private float mStart;
-
-		public SendEvent()
-		{
-		}
-
-		public SendEvent(PlayMakerFSM target, string eventName, float delay)
-		{
-			this.target = target;
-			sendEvent = eventName;
-			this.delay = delay;
-		}
-
-		public override void Reset()
-		{
-			target = null;
-			sendEvent = string.Empty;
-			delay = 0f;
-			realTime = false;
-		}
-
-		public override void OnEnter()
-		{
-			mStart = Now();
-			if (delay.Value <= 0f)
-			{
-				Send();
-			}
-		}
-
-		public override void OnUpdate()
-		{
-			if (Now() - mStart >= delay.Value)
-			{
-				Send();
-			}
-		}
-
-		private void Send()
-		{
-			PlayMakerFSM fsm = target != null ? target : (PlayMakerFSM)Fsm.Owner;
-			if (fsm != null)
-			{
-				fsm.SendEvent(sendEvent.Value);
-			}
-			Finish();
-		}
-
-		private float Now()
-		{
-			return realTime ? Time.realtimeSinceStartup : Time.time;
 		}
 	}
 }

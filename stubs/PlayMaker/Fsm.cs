@@ -48,11 +48,6 @@ namespace HutongGames.PlayMaker
 			get { return mOwner != null ? mOwner.gameObject : null; }
 		}
 
-		internal PlayMakerFSM OwnerFsm
-		{
-			get { return mOwner; }
-		}
-
 		internal string ActiveStateName
 		{
 			get { return mActiveState != null ? mActiveState.name : string.Empty; }
@@ -116,36 +111,6 @@ namespace HutongGames.PlayMaker
 				}
 			}
 			return null;
-		}
-
-		/// <summary>
-		/// The graph for the FSM of an instantiated copy, with its own actions.
-		/// </summary>
-		internal Fsm CopyFor(PlayMakerFSM owner)
-		{
-			// Corresponding ancestors of the two owners: up in step until one has no parent.
-			Transform oldRoot = mOwner.transform;
-			Transform newRoot = owner.transform;
-			while (oldRoot.parent != null && newRoot.parent != null)
-			{
-				oldRoot = oldRoot.parent;
-				newRoot = newRoot.parent;
-			}
-			Fsm copy = new Fsm(owner);
-			foreach (State state in mStates)
-			{
-				State s = new State();
-				s.name = state.name;
-				s.actions = new FsmStateAction[state.actions.Length];
-				for (int i = 0; i < s.actions.Length; i++)
-				{
-					s.actions[i] = state.actions[i].CopyFor(copy, oldRoot, newRoot);
-				}
-				s.transitions = new Dictionary<string, string>(state.transitions);
-				copy.mStates.Add(s);
-			}
-			copy.mGlobalTransitions = new Dictionary<string, string>(mGlobalTransitions);
-			return copy;
 		}
 
 		//

@@ -6,10 +6,6 @@ namespace HutongGames.PlayMaker
 {
 	public abstract class NamedVariable
 	{
-		internal NamedVariable Copy()
-		{
-			return (NamedVariable)MemberwiseClone();
-		}
 	}
 
 	public class FsmBool : NamedVariable

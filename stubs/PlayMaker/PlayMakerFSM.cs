@@ -7,7 +7,8 @@ using UnityEngine;
 
 public class PlayMakerFSM : MonoBehaviour
 {
-	private Fsm mFsm;
+	// The graph is declared per object by the host; an instantiated copy starts with none.
+	[NonSerialized] private Fsm mFsm;
 	[NonSerialized] private bool mFsmStarted;
 
 	public Fsm Fsm
@@ -59,25 +60,13 @@ public class PlayMakerFSM : MonoBehaviour
 		OwnGraph().Event(eventName);
 	}
 
-	/// <summary>
-	/// An instantiated copy shares its original's graph until here, where it takes its own.
-	/// </summary>
 	private Fsm OwnGraph()
 	{
 		if (mFsm == null)
 		{
 			mFsm = new Fsm(this);
 		}
-		else if (!ReferenceEquals(mFsm.OwnerFsm, this))
-		{
-			mFsm = mFsm.CopyFor(this);
-		}
 		return mFsm;
-	}
-
-	void Awake()
-	{
-		OwnGraph();
 	}
 
 	void Start()

@@ -71,29 +71,17 @@ namespace UnityEngine
 			Engine.DestroyLater(obj);
 		}
 
+		/// <summary>
+		/// A copy of a GameObject (the scripts copy nothing else).
+		/// </summary>
 		public static Object Instantiate(Object original)
 		{
 			GameObject go = original as GameObject;
 			if (ReferenceEquals(go, null))
 			{
-				Component c = original as Component;
-				if (ReferenceEquals(c, null))
-				{
-					throw new ArgumentException("Instantiate: only GameObjects and Components can be copied");
-				}
-				GameObject copy = Engine.Clone(c.gameObject);
-				return copy.GetComponents(c.GetType())[Array.IndexOf(c.gameObject.GetComponents(c.GetType()), c)];
+				throw new ArgumentException("Instantiate: only GameObjects are copied here");
 			}
 			return Engine.Clone(go);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Instantiate(original);
-			GameObject go = copy as GameObject ?? ((Component)copy).gameObject;
-			go.transform.position = position;
-			go.transform.rotation = rotation;
-			return copy;
 		}
 
 		public static Object FindObjectOfType(Type type)
