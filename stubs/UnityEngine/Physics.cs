@@ -337,6 +337,7 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			List<Collider2D> colliders = AllColliders();
+			List<Rigidbody2D> bodies = colliders.ConvertAll(c => c.attachedRigidbody);
 			foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
 			{
 				if (body.isKinematic)
@@ -347,12 +348,12 @@ namespace UnityEngine
 				Transform t = body.transform;
 				List<Collider2D> own = new List<Collider2D>();
 				float oldBottom = float.MaxValue;
-				foreach (Collider2D c in colliders)
+				for (int i = 0; i < colliders.Count; i++)
 				{
-					if (!c.isTrigger && c.attachedRigidbody == body)
+					if (!colliders[i].isTrigger && bodies[i] == body)
 					{
-						own.Add(c);
-						oldBottom = Math.Min(oldBottom, c.bounds.min.y);
+						own.Add(colliders[i]);
+						oldBottom = Math.Min(oldBottom, colliders[i].bounds.min.y);
 					}
 				}
 				t.position = t.position + (Vector3)(body.velocity * dt);
@@ -363,9 +364,10 @@ namespace UnityEngine
 				foreach (Collider2D mine in own)
 				{
 					Bounds b = mine.bounds;
-					foreach (Collider2D other in colliders)
+					for (int i = 0; i < colliders.Count; i++)
 					{
-						if (other.isTrigger || own.Contains(other) || other.attachedRigidbody == body || Ignored(mine, other))
+						Collider2D other = colliders[i];
+						if (other.isTrigger || bodies[i] == body || Ignored(mine, other))
 						{
 							continue;
 						}
@@ -380,10 +382,10 @@ namespace UnityEngine
 					}
 				}
 			}
-			UpdateTriggers(AllColliders());
+			UpdateTriggers(colliders, bodies);
 		}
 
-		private static void UpdateTriggers(List<Collider2D> colliders)
+		private static void UpdateTriggers(List<Collider2D> colliders, List<Rigidbody2D> bodies)
 		{
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < colliders.Count; i++)
@@ -396,8 +398,8 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					Rigidbody2D ba = a.attachedRigidbody;
-					Rigidbody2D bb = b.attachedRigidbody;
+					Rigidbody2D ba = bodies[i];
+					Rigidbody2D bb = bodies[j];
 					if ((ReferenceEquals(ba, null) && ReferenceEquals(bb, null)) || ReferenceEquals(ba, bb) || Ignored(a, b))
 					{
 						continue;
