@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A trigger zone in a level that asks for its hint while the Player is inside it.
+/// A trigger zone in a level that asks for its hint while the Player is inside it: shown when the
+/// first Player collider enters, hidden when the last one leaves or the zone is disabled.
 /// </summary>
 public class Tutorial : MonoBehaviour
 {
@@ -16,10 +17,12 @@ public class Tutorial : MonoBehaviour
 
 	public Type type;
 
+	private int mPlayerColliders;
+
 
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if(other.tag == "Player")
+		if(other.tag == "Player" && mPlayerColliders++ == 0)
 		{
 			OnShowTutorial(type);
 		}
@@ -28,8 +31,18 @@ public class Tutorial : MonoBehaviour
 
 	void OnTriggerExit2D(Collider2D other)
 	{
-		if(other.tag == "Player")
+		if(other.tag == "Player" && mPlayerColliders > 0 && --mPlayerColliders == 0)
 		{
+			OnHideTutorial(type);
+		}
+	}
+
+
+	void OnDisable()
+	{
+		if(mPlayerColliders > 0)
+		{
+			mPlayerColliders = 0;
 			OnHideTutorial(type);
 		}
 	}

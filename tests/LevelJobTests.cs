@@ -332,17 +332,24 @@ public class LevelJobTests : GameTest
 	}
 
 	[Fact]
-	public void HintsShowInsideTheirZonesAndHideAfter()
+	public void HintsShowOnlyWhileTheCatIsInsideTheirZones()
 	{
 		EnterLevel();
-		RunTo(TutorialJumpStartX + 1f);
-		Assert.True(game.jumpHintSet.gameObject.activeSelf);
-		Jumps(ObstacleJumpX);
+		Place(TutorialDashStartX - 1f);
 		RunTo(TutorialDashStartX + 1f);
-		Assert.False(game.jumpHintSet.gameObject.activeSelf);
 		Assert.True(game.dashHintSet.gameObject.activeSelf);
 		RunTo(TutorialDashEndX + 3f);
 		Assert.False(game.dashHintSet.gameObject.activeSelf);
+
+		Place(TutorialJumpStartX - 1f);
+		RunTo(TutorialJumpStartX + 1f);
+		Assert.True(game.jumpHintSet.gameObject.activeSelf);
+		// Rising turns the cat's solid collider off; its Body trigger stays inside the zone.
+		Type("jump");
+		Assert.False(Until(() => !game.jumpHintSet.gameObject.activeSelf, 60));
+		// The cat dies on the obstacle inside the zone; leaving the level hides the hint.
+		Type("wait 3s", "click close", "wait 1s");
+		Assert.False(game.jumpHintSet.gameObject.activeSelf);
 	}
 
 	[Fact]
