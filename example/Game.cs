@@ -145,7 +145,7 @@ public class Game
 		Add<ButtonDesignEvent>(removeAds, e => e.eventName = "Button:RemoveAds");
 		Add<AndroidBackButton>(titleSet.gameObject, b => b.target = t);
 
-		settingsSet = Panel("settings_menu", t.transform, false);
+		settingsSet = Panel("settings_menu", titleSet.transform, false);
 		Add<RestoreButton>(Button("restore", settingsSet.transform));
 		Add<AppDetailsButton>(Button("rate", settingsSet.transform), a => a.androidBundleID = "com.example.cat");
 
@@ -213,6 +213,8 @@ public class Game
 		Label("caption", loadingSet.transform, "Loading...");
 		// While loading covers the screen, the UI takes no input; get-ready gives it back.
 		Graph(loadingSet.gameObject).AddState("Covering", new EnableInput { gameObject = Target(uiCamera.gameObject) });
+		// Nor the back key: the loading panel takes it and sends nothing.
+		Add<AndroidBackButton>(loadingSet.gameObject, b => b.message = string.Empty);
 		Add<PanelLoading>(loading, p => p.loading = loadingSet);
 
 		GameObject panel = Make("MissionPreview", mUi);
@@ -646,11 +648,14 @@ public class Game
 		return "open, " + stars + " star" + (stars == 1 ? string.Empty : "s");
 	}
 
+	/// <summary>
+	/// The shown descendants, but for panels inside (they are listed on their own).
+	/// </summary>
 	private static IEnumerable<Transform> Descendants(Transform root)
 	{
 		foreach (Transform child in root)
 		{
-			if (!child.gameObject.activeInHierarchy)
+			if (!child.gameObject.activeInHierarchy || child.GetComponent<TransitionSet>())
 			{
 				continue;
 			}

@@ -64,12 +64,8 @@ public static class LevelScene
 	public const float HitTime = 1f;
 
 	// Where to press jump (the cat's x, running) to clear or catch each thing
-	public const float ObstacleJumpX = ObstacleX - 2f;
-	public const float CheeseTrapJumpX = CheeseTrapX - 2f;
-	public const float ShieldJumpX = ShieldX - 2f;
 	public const float DogJumpX = DogX - 4.5f;
 	public const float BatJumpX = BatX - 3f;
-	public const float GapJumpX = GapStartX - 1.5f;
 
 	public static GameObject Build(string sceneName)
 	{
@@ -78,10 +74,11 @@ public static class LevelScene
 		LevelRoot(level);
 		GameObject cat = Cat(level.transform);
 		GameObject camera = CameraRig(level.transform, cat);
-		CatGraph(cat, camera);
+		GameObject puff = JumpPuff();
+		CatGraph(cat, camera, puff);
 		Ground(level.transform);
 		Finish(level.transform, level);
-		LevelGraph(level, TrackRunner(level.transform, sceneName));
+		LevelGraph(level, TrackRunner(level.transform, sceneName, puff));
 		Items(level.transform);
 		level.SetActive(true);
 		return level;
@@ -180,9 +177,9 @@ public static class LevelScene
 
 	/// <summary>
 	/// One state per PlayerController.PlayerStates, plus LevelEnd; the events the script sends move
-	/// between them.
+	/// between them. A jump leaves a puff from the pool where it starts.
 	/// </summary>
-	static void CatGraph(GameObject cat, GameObject camera)
+	static void CatGraph(GameObject cat, GameObject camera, GameObject puff)
 	{
 		PlayMakerFSM fsm = cat.GetComponent<PlayMakerFSM>();
 		GameObject dust = cat.transform.Find("Dust").gameObject;
@@ -194,7 +191,7 @@ public static class LevelScene
 		CatState(fsm, PlayerController.PlayerStates.WakeUp, new Wait(0.5f));
 		CatState(fsm, PlayerController.PlayerStates.Run, Dust(dust, true));
 		CatState(fsm, PlayerController.PlayerStates.Slide, Dust(dust, true));
-		CatState(fsm, PlayerController.PlayerStates.Jump, Dust(dust, false), new Wait(0.1f));
+		CatState(fsm, PlayerController.PlayerStates.Jump, Dust(dust, false), new PoolManagerSpawn { prefab = puff }, new Wait(0.1f));
 		CatState(fsm, PlayerController.PlayerStates.JumpAir);
 		CatState(fsm, PlayerController.PlayerStates.Rebound, new Wait(0.2f));
 		CatState(fsm, PlayerController.PlayerStates.Trampoline, new Wait(0.3f));
@@ -262,6 +259,19 @@ public static class LevelScene
 		actions.Add(new SendMessage("On" + state + "Enter"));
 		actions.AddRange(extra);
 		fsm.AddState(state.ToString(), actions.ToArray());
+	}
+
+	/// <summary>
+	/// The pooled puff prefab: its own graph returns each copy to the pool after a short while.
+	/// </summary>
+	static GameObject JumpPuff()
+	{
+		GameObject puff = GameObject.CreatePrefab("JumpPuff");
+		PlayMakerFSM fsm = SceneKit.Graph(puff);
+		fsm.AddState("Puff", new Wait(0.3f));
+		fsm.AddState("Done", new PoolManagerDespawn());
+		fsm.AddTransition("Puff", "FINISHED", "Done");
+		return puff;
 	}
 
 	static ShurikenEmitterOnOff Dust(GameObject dust, bool on)
@@ -372,11 +382,11 @@ public static class LevelScene
 	// The Runner, its patterns and the pool
 	//
 
-	static GameObject TrackRunner(Transform parent, string sceneName)
+	static GameObject TrackRunner(Transform parent, string sceneName, GameObject puff)
 	{
 		GameObject empty = GameObject.CreatePrefab("Empty");
 		GameObject pool = SceneKit.Make("PoolManager", parent);
-		SceneKit.Add<PoolManager>(pool, p => p.prefabs = new GameObject[] { empty });
+		SceneKit.Add<PoolManager>(pool, p => p.prefabs = new GameObject[] { empty, puff });
 
 		GameObject fish = GameObject.CreatePrefab("Fish");
 		Fish(fish);

@@ -384,8 +384,14 @@ public class LevelJobTests : GameTest
 		int player = LayerMask.NameToLayer("Player"), enemy = LayerMask.NameToLayer("Enemy");
 		ParticleSystem dust = Find("Dust").GetComponent<ParticleSystem>();
 		Assert.True(dust.isPlaying);
-		Type("jump", "wait 3");
+		Type("jump");
+		Assert.True(Until(() => cat.state == S.Jump, 2));
+		GameObject puff = Find("JumpPuff(Clone)");
+		Assert.Equal(cat.transform.position, puff.transform.position);
+		Type("wait 3");
 		Assert.False(dust.isPlaying);
+		Assert.True(Until(() => !puff.activeSelf, 30));
+		Assert.Same(Find("PoolManager").transform, puff.transform.parent);
 
 		PlaceUntil(OilStartX - 1f, S.Slide);
 		Assert.True(Until(() => cat.state == S.Run, 120));
@@ -401,6 +407,8 @@ public class LevelJobTests : GameTest
 		Type("wait 2");
 		Assert.True(Physics2D.GetIgnoreCollision(platform, cat.collider2D));
 		Type("jump");
+		Assert.True(Until(() => cat.state == S.Jump, 2));
+		Assert.Equal(cat.transform.position, puff.transform.position);
 		Assert.True(Until(() => cat.transform.position.y > PlatformY && cat.state == S.Run, 120));
 		Assert.False(Physics2D.GetIgnoreCollision(platform, cat.collider2D));
 

@@ -115,7 +115,9 @@ public class MenuJobTests : GameTest
 		Assert.False(game.levelSelectSet.gameObject.activeSelf);
 		Assert.True(game.titleSet.gameObject.activeSelf);
 
-		Type("click play", "wait 30", "level 1", "wait 30", "click play", "wait 2s", "back", "wait 30");
+		Type("click play", "wait 30", "level 1", "wait 30", "click play", "wait 20", "back", "wait 2s");
+		Assert.False(game.titleSet.gameObject.activeSelf);
+		Type("back", "wait 30");
 		Assert.False(game.getReadyFade.gameObject.activeSelf);
 		Assert.True(game.levelSelectSet.gameObject.activeSelf);
 		Assert.True(game.backgroundSet.gameObject.activeSelf);
@@ -130,6 +132,7 @@ public class MenuJobTests : GameTest
 
 		Type("back", "wait 30");
 		Assert.True(game.exitSet.gameObject.activeSelf);
+		Assert.False(game.settingsSet.gameObject.activeInHierarchy);
 		Type("click yes");
 		Assert.True(Host.quit);
 	}

@@ -101,6 +101,27 @@ namespace HutongGames.PlayMaker
 			mGlobalTransitions[eventName] = to;
 		}
 
+		internal bool IsOwnedBy(PlayMakerFSM owner)
+		{
+			return ReferenceEquals(mOwner, owner);
+		}
+
+		/// <summary>
+		/// The graph for the FSM of an instantiated copy: the same states and transitions, each
+		/// action copied with its fields as they are (targets the host gave are not remapped).
+		/// </summary>
+		internal Fsm CopyFor(PlayMakerFSM owner)
+		{
+			Fsm copy = new Fsm(owner);
+			foreach (State state in mStates)
+			{
+				copy.AddState(state.name, Array.ConvertAll(state.actions, a => a.Copy()));
+				copy.FindState(state.name).transitions = new Dictionary<string, string>(state.transitions);
+			}
+			copy.mGlobalTransitions = new Dictionary<string, string>(mGlobalTransitions);
+			return copy;
+		}
+
 		private State FindState(string name)
 		{
 			foreach (State state in mStates)

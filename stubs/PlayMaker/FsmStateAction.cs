@@ -58,6 +58,11 @@ namespace HutongGames.PlayMaker
 			}
 		}
 
+		internal FsmStateAction Copy()
+		{
+			return (FsmStateAction)MemberwiseClone();
+		}
+
 		private void FillEmptyVariables()
 		{
 			foreach (FieldInfo f in GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))

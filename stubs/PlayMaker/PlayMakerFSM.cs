@@ -7,8 +7,8 @@ using UnityEngine;
 
 public class PlayMakerFSM : MonoBehaviour
 {
-	// The graph is declared per object by the host; an instantiated copy starts with none.
-	[NonSerialized] private Fsm mFsm;
+	// The graph is declared per object by the host; an instantiated copy gets its own copy of it.
+	private Fsm mFsm;
 	[NonSerialized] private bool mFsmStarted;
 
 	public Fsm Fsm
@@ -65,6 +65,10 @@ public class PlayMakerFSM : MonoBehaviour
 		if (mFsm == null)
 		{
 			mFsm = new Fsm(this);
+		}
+		else if (!mFsm.IsOwnedBy(this))
+		{
+			mFsm = mFsm.CopyFor(this);
 		}
 		return mFsm;
 	}
