@@ -12,14 +12,6 @@ public class AchivementManager : MonoBehaviour
 
 	private static AchivementManager mInstance;
 
-	public static bool isActive
-	{
-		get
-		{
-			return mInstance != null;
-		}
-	}
-
 	public static AchivementManager instance
 	{
 		get

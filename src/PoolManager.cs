@@ -28,14 +28,6 @@ public class PoolManager : MonoBehaviour
 		}
 	}
 
-	public static PoolManager instance
-	{
-		get
-		{
-			return mInstance;
-		}
-	}
-
 
 	void Awake()
 	{

@@ -12,14 +12,6 @@ public class Statistics : MonoBehaviour
 	private static Statistics mInstance;
 	private ObscuredInt mBestScore = 0;
 
-	public static bool isActive
-	{
-		get
-		{
-			return mInstance != null;
-		}
-	}
-
 	public static Statistics instance
 	{
 		get

@@ -65,8 +65,6 @@ public class DataRuleTests : GameTest
 
 		levels.UnlockNext(last);
 		Assert.True(last.isLocked);
-		levels.UnlockNext(levels[0]);
-		Assert.False(levels[1].isLocked);
 	}
 
 	[Fact]

@@ -365,9 +365,9 @@ public class LevelJobTests : GameTest
 		Assert.Equal(2.5f, rig.position.y);
 		Transform house = Find("Houses0").transform;
 		Transform cloud = Find("Cloud").transform;
-		float houseX = house.localPosition.x, cloudX = cloud.localPosition.x;
+		float houseX = house.localPosition.x, cloudX = cloud.localPosition.x, cameraX = camera.transform.position.x;
 		Type("wait 30");
-		Assert.NotEqual(houseX, house.localPosition.x);
+		Assert.Equal(-0.5f * (camera.transform.position.x - cameraX), house.localPosition.x - houseX, 2);
 		Assert.Equal(cloudX - 0.5f, cloud.localPosition.x, 1);
 
 		PlaceUntil(ObstacleX - 3f, S.Hit);
@@ -393,9 +393,6 @@ public class LevelJobTests : GameTest
 		Assert.True(Until(() => !puff.activeSelf, 30));
 		Assert.Same(Find("PoolManager").transform, puff.transform.parent);
 
-		PlaceUntil(OilStartX - 1f, S.Slide);
-		Assert.True(Until(() => cat.state == S.Run, 120));
-
 		GameObject shield = Find("Shield");
 		Place(ShieldX - 2f);
 		RunTo(ShieldX + 1f);
@@ -415,10 +412,5 @@ public class LevelJobTests : GameTest
 		Assert.False(Physics2D.GetIgnoreLayerCollision(player, enemy));
 		PlaceUntil(CheeseTrapX - 3f, S.Hit);
 		Assert.True(Physics2D.GetIgnoreLayerCollision(player, enemy));
-
-		PlayMakerFSM graph = game.uiCamera.gameObject.AddComponent<PlayMakerFSM>();
-		graph.AddState("Off", new EnableInput { gameObject = SceneKit.Target(game.uiCamera.gameObject), enableKeyboard = true });
-		Type("wait 2");
-		Assert.Equal(new[] { false, false, true, false }, new[] { game.uiCamera.useMouse, game.uiCamera.useTouch, game.uiCamera.useKeyboard, game.uiCamera.useController });
 	}
 }

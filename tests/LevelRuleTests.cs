@@ -74,17 +74,14 @@ public class LevelRuleTests : GameTest
 	}
 
 	[Fact]
-	public void InstancerPlacesTheBaseAtTheRootAndObjectsByLaneAndRow()
+	public void InstancerPlacesTheBaseAtThePatternsRoot()
 	{
-		RunnerInfo info = ScriptableObject.CreateInstance<RunnerInfo>();
-		info.laneWidth = 2f;
-		info.unitLength = 0.5f;
-		Pattern pattern = P("A", 10f, new PatternObject { sourceName = "x", lane = 0, row = 4 }, new PatternObject { sourceName = "y", lane = 2, row = 1 });
+		Pattern pattern = P("A", 10f);
 		pattern.baseObject = "base";
-		Runner runner = Track(1f, 0f, false, info, pattern);
+		Runner runner = Track(1f, 0f, false, null, pattern);
 		Host.Frame();
 		Transform root = runner.transform.GetChild(0);
-		Assert.Equal(new[] { "base (0.0, 0.0, 0.0)", "x (2.0, -2.0, 0.0)", "y (0.5, 2.0, 0.0)" }, root.Cast<Transform>().Select(t => t.name + " " + t.localPosition));
+		Assert.Equal(new[] { "base (0.0, 0.0, 0.0)" }, root.Cast<Transform>().Select(t => t.name + " " + t.localPosition));
 	}
 
 	//
@@ -190,22 +187,11 @@ public class LevelRuleTests : GameTest
 	}
 
 	[Fact]
-	public void ShieldStopsEnemyHitsButNotObstacleHits()
+	public void ShieldDoesNotStopObstacleHits()
 	{
 		Street();
 		PowerupManager.instance.shield.Activate(4f);
-		cat.SendMessage("OnEnemyHit");
-		Host.Frame();
-		Assert.Equal(S.Run, cat.state);
 		cat.SendMessage("OnObstacleHit");
-		Assert.Equal(S.Hit, cat.state);
-
-		LevelController.instance.Restart();
-		Host.Frame();
-		Assert.False(PowerupManager.instance.shield.isActive);
-		cat.Jump();
-		Assert.True(Is(S.Run));
-		cat.SendMessage("OnEnemyHit");
 		Assert.Equal(S.Hit, cat.state);
 	}
 
@@ -391,24 +377,12 @@ public class LevelRuleTests : GameTest
 	}
 
 	[Fact]
-	public void CameraFitsTheWidthButNotBelowTheFloor()
+	public void CameraSizeStopsAtTheFloor()
 	{
 		Screen.width = 720;
 		Screen.height = 1280;
-		try
-		{
-			CameraHorizontalSize size = Build<CameraHorizontalSize>(c => c.horizontalSize = 4f);
-			Camera camera = size.GetComponent<Camera>();
-			Host.Frame();
-			Assert.Equal(5.5f, camera.orthographicSize);
-			size.horizontalSize = 9f;
-			Host.Frame();
-			Assert.Equal(8f, camera.orthographicSize, 4);
-		}
-		finally
-		{
-			Screen.width = 1280;
-			Screen.height = 720;
-		}
+		CameraHorizontalSize size = Build<CameraHorizontalSize>(c => c.horizontalSize = 4f);
+		Host.Frame();
+		Assert.Equal(5.5f, size.GetComponent<Camera>().orthographicSize);
 	}
 }

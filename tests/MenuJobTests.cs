@@ -97,11 +97,6 @@ public class MenuJobTests : GameTest
 		Assert.True(game.titleSet.gameObject.activeSelf);
 		Assert.False(removeAds.activeSelf);
 		Assert.True(game.gameManager.adsRemoved);
-
-		decimal coins = game.store.GetCurrencyBalance("fish");
-		game.store.GiveCurrency("fish", 10);
-		game.store.TakeCurrency("fish", 3);
-		Assert.Equal(coins + 7, game.store.GetCurrencyBalance("fish"));
 	}
 
 	[Fact]

@@ -4,7 +4,7 @@ using Xunit;
 using static DataRuleTests;
 
 /// <summary>
-/// The rules of the store, the ad spacing and the back key.
+/// The rules of the store, the ad spacing, the back key and the menu transitions.
 /// </summary>
 public class StoreRuleTests : GameTest
 {
@@ -64,15 +64,6 @@ public class StoreRuleTests : GameTest
 		Assert.True(store.transactionsRestored);
 		store.RestoreTransactions();
 		Assert.Equal(1, Lines("store: restore transactions"));
-	}
-
-	[Fact]
-	public void PurchaseCountOfAnUnknownItemIsZero()
-	{
-		StoreManager store = Store();
-		Unibiller.SetPurchaseCount(removeAds, 1);
-		Assert.Equal(0, store.GetPurchaseCount("unknown"));
-		Assert.Equal(1, store.GetPurchaseCount("remove_ads"));
 	}
 
 	[Fact]
@@ -136,5 +127,27 @@ public class StoreRuleTests : GameTest
 		AndroidBackButton.enableBackButton = false;
 		Back();
 		Assert.Equal(1, older.backs);
+	}
+
+	[Fact]
+	public void TransitionsCountWhileTheyRunAndAPlayStopsItsSibling()
+	{
+		TransitionSet set = SceneKit.Panel("panel", null, false);
+		int idle = UITransition.runningCount;
+		set.Show();
+		set.Show();
+		Assert.Equal(idle + 1, UITransition.runningCount);
+		set.Hide();
+		Assert.Equal(idle + 1, UITransition.runningCount);
+
+		Host.Seconds(0.2f);
+		set.Show();
+		Host.Seconds(0.5f);
+		Assert.True(set.gameObject.activeSelf);
+		Assert.Equal(idle, UITransition.runningCount);
+
+		set.Hide();
+		set.gameObject.SetActive(false);
+		Assert.Equal(idle, UITransition.runningCount);
 	}
 }

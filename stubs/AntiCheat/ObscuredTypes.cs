@@ -23,16 +23,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return value.mValue;
 		}
 
-		public static ObscuredInt operator ++(ObscuredInt value)
-		{
-			return new ObscuredInt(value.mValue + 1);
-		}
-
-		public static ObscuredInt operator --(ObscuredInt value)
-		{
-			return new ObscuredInt(value.mValue - 1);
-		}
-
 		public override string ToString()
 		{
 			return mValue.ToString();

@@ -3,22 +3,22 @@ using System;
 
 public class BetterList<T>
 {
-	public T[] buffer = new T[8];
+	private T[] mBuffer = new T[8];
 	public int size = 0;
 
 	public T this[int i]
 	{
-		get { return buffer[i]; }
-		set { buffer[i] = value; }
+		get { return mBuffer[i]; }
+		set { mBuffer[i] = value; }
 	}
 
 	public void Add(T item)
 	{
-		if (size == buffer.Length)
+		if (size == mBuffer.Length)
 		{
-			Array.Resize(ref buffer, buffer.Length * 2);
+			Array.Resize(ref mBuffer, mBuffer.Length * 2);
 		}
-		buffer[size++] = item;
+		mBuffer[size++] = item;
 	}
 
 	/// <summary>
@@ -26,20 +26,20 @@ public class BetterList<T>
 	/// </summary>
 	public bool Remove(T item)
 	{
-		int index = Array.IndexOf(buffer, item, 0, size);
+		int index = Array.IndexOf(mBuffer, item, 0, size);
 		if (index < 0)
 		{
 			return false;
 		}
 		size--;
-		Array.Copy(buffer, index + 1, buffer, index, size - index);
-		buffer[size] = default(T);
+		Array.Copy(mBuffer, index + 1, mBuffer, index, size - index);
+		mBuffer[size] = default(T);
 		return true;
 	}
 
 	public void Clear()
 	{
-		Array.Clear(buffer, 0, size);
+		Array.Clear(mBuffer, 0, size);
 		size = 0;
 	}
 }

@@ -15,16 +15,7 @@ namespace HutongGames.PlayMaker.Actions
 	{
 		public FsmOwnerDefault gameObject;
 		public FsmString methodName;
-		/// <summary>
-		/// Passed to the method when not null.
-		/// </summary>
-		public object argument;
 		public bool onExit;
-		public SendMessageOptions options = SendMessageOptions.DontRequireReceiver;
-
-		public SendMessage()
-		{
-		}
 
 		public SendMessage(string methodName)
 		{
@@ -41,7 +32,6 @@ namespace HutongGames.PlayMaker.Actions
 		{
 			gameObject = null;
 			methodName = string.Empty;
-			argument = null;
 			onExit = false;
 		}
 
@@ -69,14 +59,7 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				return;
 			}
-			if (argument == null)
-			{
-				go.SendMessage(methodName.Value, options);
-			}
-			else
-			{
-				go.SendMessage(methodName.Value, argument, options);
-			}
+			go.SendMessage(methodName.Value, SendMessageOptions.DontRequireReceiver);
 		}
 
 		internal static FsmOwnerDefault Target(GameObject target)
@@ -97,10 +80,6 @@ namespace HutongGames.PlayMaker.Actions
 		public bool realTime;
 
 		private float mStart;
-
-		public Wait()
-		{
-		}
 
 		public Wait(float seconds)
 		{
@@ -145,10 +124,6 @@ namespace HutongGames.PlayMaker.Actions
 		public FsmString component;
 		public FsmString property;
 		public object value;
-
-		public SetProperty()
-		{
-		}
 
 		public SetProperty(string component, string property, object value)
 		{

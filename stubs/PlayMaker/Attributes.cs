@@ -11,16 +11,12 @@ namespace HutongGames.PlayMaker
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ActionCategoryAttribute : Attribute
 	{
-		public readonly string Category;
-
 		public ActionCategoryAttribute(string category)
 		{
-			Category = category;
 		}
 
 		public ActionCategoryAttribute(ActionCategory category)
 		{
-			Category = category.ToString();
 		}
 	}
 
@@ -32,11 +28,8 @@ namespace HutongGames.PlayMaker
 	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Field)]
 	public sealed class TooltipAttribute : Attribute
 	{
-		public readonly string Text;
-
 		public TooltipAttribute(string text)
 		{
-			Text = text;
 		}
 	}
 }

@@ -38,11 +38,6 @@ namespace HutongGames.PlayMaker
 			mOwner = owner;
 		}
 
-		public MonoBehaviour Owner
-		{
-			get { return mOwner; }
-		}
-
 		public GameObject GameObject
 		{
 			get { return mOwner != null ? mOwner.gameObject : null; }

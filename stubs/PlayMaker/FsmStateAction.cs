@@ -25,11 +25,6 @@ namespace HutongGames.PlayMaker
 			get { return mFsm; }
 		}
 
-		public GameObject Owner
-		{
-			get { return mFsm != null ? mFsm.GameObject : null; }
-		}
-
 		public virtual void Reset()
 		{
 		}

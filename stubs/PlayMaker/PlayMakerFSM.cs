@@ -11,11 +11,6 @@ public class PlayMakerFSM : MonoBehaviour
 	private Fsm mFsm;
 	[NonSerialized] private bool mFsmStarted;
 
-	public Fsm Fsm
-	{
-		get { return OwnGraph(); }
-	}
-
 	/// <summary>
 	/// The active state's name; empty when none runs (before Start, or while disabled).
 	/// </summary>

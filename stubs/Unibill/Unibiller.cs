@@ -9,8 +9,6 @@ using UnityEngine;
 public enum UnibillState
 {
 	SUCCESS,
-	SUCCESS_WITH_ERRORS,
-	CRITICAL_ERROR,
 	RESTORED
 }
 

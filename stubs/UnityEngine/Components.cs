@@ -7,7 +7,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 		public int cullingMask = -1;
 
 		/// <summary>
@@ -60,9 +59,7 @@ namespace UnityEngine
 		}
 
 		public void SetBool(string name, bool value) { mBools[name] = value; }
-		public bool GetBool(string name) { bool v; return mBools.TryGetValue(name, out v) && v; }
 		public void SetFloat(string name, float value) { mFloats[name] = value; }
-		public float GetFloat(string name) { float v; return mFloats.TryGetValue(name, out v) ? v : 0f; }
 	}
 
 	public class ParticleSystem : Component
@@ -88,13 +85,11 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 	}
 
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
 	}
 
 	public class Sprite : Object

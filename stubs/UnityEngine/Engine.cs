@@ -605,7 +605,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Destroys every object at once (OnDisable, OnDestroy): a fresh, empty scene.
+		/// Destroys every object at once (OnDisable, OnDestroy): a fresh, empty scene, with time
+		/// scale, input, loads and screen size as at the start.
 		/// </summary>
 		public static void Clear()
 		{
@@ -614,6 +615,8 @@ namespace UnityEngine
 			Input.Reset();
 			Application.ResetLoads();
 			Time.timeScale = 1f;
+			Screen.width = 1280;
+			Screen.height = 720;
 			quit = false;
 			errors.Clear();
 		}

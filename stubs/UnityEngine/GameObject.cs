@@ -22,10 +22,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -49,11 +45,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return mTransform; }
-		}
-
-		public GameObject gameObject
-		{
-			get { return this; }
 		}
 
 		public bool activeSelf
@@ -96,7 +87,7 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+				foreach (Type t in new Type[] { req.m_Type0, req.m_Type1 })
 				{
 					if (t != null && GetComponent(t) == null)
 					{
@@ -150,11 +141,6 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		public T[] GetComponentsInChildren<T>()
-		{
-			return GetComponentsInChildren<T>(false);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> list = new List<T>();
@@ -184,11 +170,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName)
 		{
 			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options)
@@ -234,18 +215,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject go in Engine.SceneObjects())
-			{
-				if (go.name == name && go.activeInHierarchy)
-				{
-					return go;
-				}
-			}
-			return null;
-		}
-
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			foreach (GameObject go in Engine.SceneObjects())
@@ -261,11 +230,6 @@ namespace UnityEngine
 		public Rigidbody2D rigidbody2D
 		{
 			get { return GetComponent<Rigidbody2D>(); }
-		}
-
-		public Collider2D collider2D
-		{
-			get { return GetComponent<Collider2D>(); }
 		}
 
 		public ParticleSystem particleSystem
@@ -297,17 +261,13 @@ namespace UnityEngine
 			set { mGameObject.tag = value; }
 		}
 
-		public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return mGameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : Component { return mGameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return mGameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { mGameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
 		public void SendMessageUpwards(string methodName, SendMessageOptions options) { mGameObject.SendMessageUpwards(methodName, options); }
 
 		public Rigidbody2D rigidbody2D

@@ -8,7 +8,6 @@ namespace UnityEngine
 {
 	public enum ForceMode2D
 	{
-		Force,
 		Impulse
 	}
 
@@ -43,14 +42,7 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Vector2 point;
-		public float distance;
-		public float fraction;
 		public Collider2D collider;
-
-		public Transform transform
-		{
-			get { return collider ? collider.transform : null; }
-		}
 
 		public static implicit operator bool(RaycastHit2D hit)
 		{
@@ -61,17 +53,15 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float angularVelocity;
 		public float gravityScale = 1f;
 		public bool isKinematic;
 		public bool fixedAngle;
 
+		/// <summary>
+		/// Rotation is kept but not simulated here, so a torque changes nothing.
+		/// </summary>
 		public void AddTorque(float torque, ForceMode2D mode)
 		{
-			if (!fixedAngle)
-			{
-				angularVelocity += torque;
-			}
 		}
 	}
 
@@ -95,11 +85,6 @@ namespace UnityEngine
 				}
 				return null;
 			}
-		}
-
-		internal bool Live
-		{
-			get { return !mDestroyed && enabled && gameObject.activeInHierarchy; }
 		}
 
 		internal virtual bool Overlaps(Collider2D other)
@@ -221,11 +206,6 @@ namespace UnityEngine
 			sIgnoredLayers[layer2, layer1] = ignore;
 		}
 
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-		{
-			return sIgnoredLayers[layer1, layer2];
-		}
-
 		internal static void ResetAll()
 		{
 			sIgnoredLayers = new bool[32, 32];
@@ -290,7 +270,6 @@ namespace UnityEngine
 		private static int Cast(Vector2 from, Vector2 to, RaycastHit2D[] results, int layerMask)
 		{
 			List<RaycastHit2D> hits = new List<RaycastHit2D>();
-			float length = (to - from).magnitude;
 			foreach (Collider2D c in AllColliders())
 			{
 				if ((layerMask & (1 << c.gameObject.layer)) == 0)
@@ -302,13 +281,11 @@ namespace UnityEngine
 				{
 					RaycastHit2D hit = new RaycastHit2D();
 					hit.collider = c;
-					hit.fraction = t;
-					hit.distance = t * length;
 					hit.point = from + (to - from) * t;
 					hits.Add(hit);
 				}
 			}
-			hits.Sort((a, b) => a.fraction.CompareTo(b.fraction));
+			hits.Sort((a, b) => (a.point - from).sqrMagnitude.CompareTo((b.point - from).sqrMagnitude));
 			int count = Math.Min(hits.Count, results.Length);
 			for (int i = 0; i < results.Length; i++)
 			{

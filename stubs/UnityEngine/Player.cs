@@ -9,27 +9,14 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None,
-		Backspace,
-		Tab,
-		Return,
-		Escape,
-		Space,
-		UpArrow,
-		DownArrow,
-		RightArrow,
-		LeftArrow
+		Escape
 	}
 
 	public enum DeviceOrientation
 	{
-		Unknown,
 		Portrait,
-		PortraitUpsideDown,
 		LandscapeLeft,
-		LandscapeRight,
-		FaceUp,
-		FaceDown
+		LandscapeRight
 	}
 
 	public static class Time
@@ -282,7 +269,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue)
 		{
 			string s;
@@ -291,15 +277,6 @@ namespace UnityEngine
 		}
 		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
 
-		public static float GetFloat(string key, float defaultValue)
-		{
-			string s;
-			float value;
-			return sValues.TryGetValue(key, out s) && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
-		}
-		public static void SetFloat(string key, float value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-
-		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue)
 		{
 			string s;
@@ -319,7 +296,7 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static void Save()
+		private static void Save()
 		{
 			if (sFilePath == null)
 			{

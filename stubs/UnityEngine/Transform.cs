@@ -76,11 +76,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Transform root
-		{
-			get { return ReferenceEquals(mParent, null) ? this : mParent.root; }
-		}
-
 		public int childCount
 		{
 			get { return mChildren.Count; }
