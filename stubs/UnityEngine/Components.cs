@@ -1,6 +1,5 @@
 // Stand-ins for the engine's other components the scripts touch: Camera, Animator,
 // ParticleSystem, Renderer, SpriteRenderer and Sprite. No renderer: they keep their state.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -45,9 +44,6 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		private Dictionary<string, bool> mBools = new Dictionary<string, bool>();
-		private Dictionary<string, float> mFloats = new Dictionary<string, float>();
-
 		/// <summary>
 		/// Host-only: the state last played.
 		/// </summary>
@@ -58,8 +54,9 @@ namespace UnityEngine
 			currentState = stateName;
 		}
 
-		public void SetBool(string name, bool value) { mBools[name] = value; }
-		public void SetFloat(string name, float value) { mFloats[name] = value; }
+		// No animation runs here, so its parameters change nothing.
+		public void SetBool(string name, bool value) { }
+		public void SetFloat(string name, float value) { }
 	}
 
 	public class ParticleSystem : Component

@@ -198,17 +198,11 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		private static bool[,] sIgnoredLayers = new bool[32, 32];
-
+		/// <summary>
+		/// No 3D bodies move here, so there is nothing for the ignored layers to change.
+		/// </summary>
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
 		{
-			sIgnoredLayers[layer1, layer2] = ignore;
-			sIgnoredLayers[layer2, layer1] = ignore;
-		}
-
-		internal static void ResetAll()
-		{
-			sIgnoredLayers = new bool[32, 32];
 		}
 	}
 
@@ -419,7 +413,6 @@ namespace UnityEngine
 			sIgnoredLayers = new bool[32, 32];
 			sIgnoredPairs.Clear();
 			sContacts.Clear();
-			Physics.ResetAll();
 		}
 	}
 }
