@@ -9,6 +9,11 @@ public class AndroidBackButton : MonoBehaviour
 	/// Escape.
 	/// </summary>
 	private static List<GameObject> backButtonListeners = new List<GameObject>();
+	/// <summary>
+	/// The frame whose press was taken, so a listener that becomes top later in that frame does
+	/// not react to it too.
+	/// </summary>
+	private static int mHandledFrame = -1;
 	
 	private static void PushListener(GameObject listener)
 	{
@@ -50,9 +55,10 @@ public class AndroidBackButton : MonoBehaviour
         {
 			GameObject t = target ? target : this.gameObject;
 			// Every instance checks the key, but only the one on top of the stack sends the
-			// message.
-			if ((backButtonListeners.Count > 0) && (this.gameObject == backButtonListeners[backButtonListeners.Count - 1]))
+			// message, once per press.
+			if ((backButtonListeners.Count > 0) && (this.gameObject == backButtonListeners[backButtonListeners.Count - 1]) && (mHandledFrame != Time.frameCount))
 			{
+				mHandledFrame = Time.frameCount;
 				if (!string.IsNullOrEmpty(message))
 				{
 					t.SendMessage(message, SendMessageOptions.DontRequireReceiver);

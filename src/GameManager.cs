@@ -67,8 +67,12 @@ public class GameManager : MonoBehaviour
 
     void Start()
     {
-        // The Android id is always used; iosLeaderBoardId is never read.
+        // Each platform reports to and shows its own leaderboard.
+#if UNITY_IPHONE
+        mLeaderBoardId = iosLeaderBoardId;
+#else
         mLeaderBoardId = androidLeaderBoardId;
+#endif
     }
 
     void OnEnable()

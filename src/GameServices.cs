@@ -17,11 +17,19 @@ public class GameServices : MonoBehaviour
 
     public static void ShowLeaderboard(string leaderborardId)
     {
-        // Sign-in is asynchronous, so on first use the leaderboard UI is requested before
-        // authentication finishes.
+        // Sign-in is asynchronous, so on first use the leaderboard UI is requested once
+        // authentication has succeeded.
         if (!Social.localUser.authenticated)
         {
-            Social.localUser.Authenticate(OnAutenticated);
+            Social.localUser.Authenticate((bool success) =>
+            {
+                OnAutenticated(success);
+                if (success)
+                {
+                    ShowLeaderboard(leaderborardId);
+                }
+            });
+            return;
         }
 
         if (!string.IsNullOrEmpty(leaderborardId))

@@ -93,7 +93,7 @@ public class LevelManager : MonoBehaviour, IEnumerable {
   void Awake() {
     // Only the first instance builds the world and level lists; a duplicate is destroyed before it
     // can add entries twice.
-    if (!mInstance) {
+    if (!mInstance || mInstance == this) {
       mInstance = this;
       LoadLevelData();
     } else {

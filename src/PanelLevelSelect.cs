@@ -50,10 +50,11 @@ public class PanelLevelSelect : MonoBehaviour
 	void OnTransitionFinished(UITransition transition, bool transitionIn)
 	{
 		// Only the top bar's own in-transition counts, since other panels finish transitions too.
-		// mSelectNextLevel is set only by a completed mission and is cleared when a level
-		// activates.
+		// mSelectNextLevel is set only by a completed mission and is cleared once used or when a
+		// level activates.
 		if(transition == levelSelectTop.transitionIn && transitionIn && mSelectNextLevel)
 		{
+			mSelectNextLevel = false;
 			Level nextLevel = LevelManager.instance.GetNextLevel(mSelectedLevel);
 			// Scroll to the world page holding the next level before selecting it.
 			ShowLevelPage(nextLevel);

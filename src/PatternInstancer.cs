@@ -15,7 +15,7 @@ public class PatternInstancer : MonoBehaviour
 	{
 		// The root is created before the pattern check, so a null pattern still yields an empty
 		// root object.
-		GameObject obj_ = DoInstantiate(pattern.name);
+		GameObject obj_ = DoInstantiate(pattern ? pattern.name : string.Empty);
 		
 		if (runner && pattern)
 		{

@@ -185,8 +185,8 @@ public class Runner : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Changing the play mode restarts the sequence at index 0. Asking for the group already active
-	/// keeps its sequence position. An unknown name leaves the current group in place.
+	/// Changing the play mode or the group restarts the sequence at index 0. Asking for the group
+	/// already active keeps its sequence position. An unknown name leaves the current group in place.
 	/// </summary>
 	public void SetPatternGroup(string group, bool _playSequentially)
 	{
@@ -209,6 +209,7 @@ public class Runner : MonoBehaviour
 				if (p.name == group)
 				{
 					patternGroup = p;
+					mSequenceIndex = 0;
 				}
 			}
 		}

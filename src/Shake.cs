@@ -16,6 +16,9 @@ public class Shake : MonoBehaviour
 	public bool shakeY = true;
 	public bool shakeZ = true;
 	
+	private bool mShaking;
+	private Vector3 mStartLocalPosition;
+	
 	void OnEnable()
 	{
 		if(shakeOnEnable)
@@ -24,8 +27,13 @@ public class Shake : MonoBehaviour
 	
 	void DoShake()
 	{
-		// Restarting stops a running shake first, so two shakes never fight over the position.
+		// Restarting stops a running shake first and puts the position back, so two shakes never
+		// fight over the position and the new one starts from the same place.
 		StopCoroutine("ShakeCoroutine");
+		if (mShaking)
+		{
+			transform.localPosition = mStartLocalPosition;
+		}
 		StartCoroutine("ShakeCoroutine");
 	}
 	
@@ -42,7 +50,8 @@ public class Shake : MonoBehaviour
 	IEnumerator ShakeCoroutine()
 	{
 		float elapsed = 0.0f;
-		Vector3 startLocalPosition = transform.localPosition;
+		mStartLocalPosition = transform.localPosition;
+		mShaking = true;
 	
 		// The timer still advances while paused, but the position is only moved while timeScale is
 		// above zero.
@@ -65,12 +74,13 @@ public class Shake : MonoBehaviour
 				y *= magnitude * damper;
 				z *= magnitude * damper;
 				
-				transform.localPosition = startLocalPosition + new Vector3(x,y,z);
+				transform.localPosition = mStartLocalPosition + new Vector3(x,y,z);
 			}
 			
 			yield return null;
 		}
 		
-		transform.localPosition = startLocalPosition;
+		transform.localPosition = mStartLocalPosition;
+		mShaking = false;
 	}
 }

@@ -66,6 +66,10 @@ public class StoreManager : MonoBehaviour {
 	
 	void Start () 
 	{	
+		// Only the singleton listens to Unibill and initialises it.
+		if(instance != this)
+			return;
+		
 		Unibiller.onBillerReady += _OnBillerReady;
 		Unibiller.onPurchaseCancelled += _OnPurchaseCancelled;
 		Unibiller.onPurchaseComplete += _OnPurchaseComplete;
@@ -74,6 +78,17 @@ public class StoreManager : MonoBehaviour {
 		Unibiller.onTransactionsRestored += _OnTransactionsRestored;
 		
         Unibiller.Initialise();
+	}
+	
+	void OnDestroy()
+	{
+		// The Unibiller events are static: a destroyed manager must not receive them.
+		Unibiller.onBillerReady -= _OnBillerReady;
+		Unibiller.onPurchaseCancelled -= _OnPurchaseCancelled;
+		Unibiller.onPurchaseComplete -= _OnPurchaseComplete;
+		Unibiller.onPurchaseFailed -= _OnPurchaseFailed;
+		Unibiller.onPurchaseRefunded -= _OnPurchaseRefunded;
+		Unibiller.onTransactionsRestored -= _OnTransactionsRestored;
 	}
 	
 	void _OnBillerReady(UnibillState state)

@@ -16,10 +16,11 @@ public class UIAchivementList : MonoBehaviour {
     
     // Destroy old Items
     foreach (Transform child in transform) {
-      // Destroy is deferred to the end of the frame, so the grid below still counts these old
-      // children until then.
+      // Destroy is deferred to the end of the frame, so the old children are detached below and
+      // the grid no longer counts them.
       Destroy(child.gameObject);
     }
+    transform.DetachChildren();
     
     // Instantiate new items
     if (itemPrefab) {
@@ -38,8 +39,7 @@ public class UIAchivementList : MonoBehaviour {
     // Reaarange grid
     UIGrid grid = GetComponent<UIGrid>();
     if (grid) {
-      // The flag asks NGUI to reposition the grid on its next update, after the destroyed children
-      // are gone.
+      // The flag asks NGUI to reposition the grid on its next update.
       grid.repositionNow = true;
     }
   }

@@ -103,6 +103,16 @@ public class LevelJobTests : GameTest
 		Assert.Equal(new[] { 2f, 4f, 6f, 8f, 10f }, now[1].Cast<Transform>().Select(f => f.localPosition.x));
 		Assert.Equal(new[] { -1f, 0f, 1f, 0f, -1f }, now[1].Cast<Transform>().Select(f => f.localPosition.y));
 		Assert.All(now[1].Cast<Transform>(), f => Assert.NotNull(f.GetComponent<FishController>()));
+
+		// Another group starts at its first pattern, wherever the last group's sequence stood.
+		runner.SetPatternGroup("Hard", true);
+		Place(44f);
+		Host.Frames(2);
+		runner.SetPatternGroup("Easy", true);
+		Place(54f);
+		Host.Frames(2);
+		Assert.Equal(new[] { "Arc", "Row" }, runner.transform.Cast<Transform>().Where(t => t.localPosition.x >= 52f).OrderBy(t => t.localPosition.x).Select(t => t.name));
+		Assert.Equal(0, runner.GetComponent<PatternInstancer>().InstantiatePattern(null).transform.childCount);
 	}
 
 	static float Length(string pattern)
@@ -373,6 +383,8 @@ public class LevelJobTests : GameTest
 		PlaceUntil(ObstacleX - 3f, S.Hit);
 		Type("wait 3");
 		Assert.NotEqual(new Vector3(0f, 0f, -10f), camera.transform.localPosition);
+		// A shake started again mid-shake still ends where the camera sat.
+		camera.gameObject.SendMessage("DoShake");
 		Type("wait 1s");
 		Assert.Equal(new Vector3(0f, 0f, -10f), camera.transform.localPosition);
 	}

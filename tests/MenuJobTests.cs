@@ -18,9 +18,32 @@ public class MenuJobTests : GameTest
 		return Regex.Matches(output.ToString(), Regex.Escape(line)).Count;
 	}
 
+	class ReadsLevelManager : MonoBehaviour
+	{
+		public LevelManager found;
+
+		void Awake()
+		{
+			found = LevelManager.instance;
+		}
+	}
+
 	[Fact]
 	public void LevelSelectShowsAPagePerWorldAndEachLevelsState()
 	{
+		// A script that reads LevelManager.instance before the manager's own Awake: the manager
+		// stays and loads the levels.
+		GameObject root = SceneKit.Make("Root", null, false);
+		ReadsLevelManager reader = SceneKit.Add<ReadsLevelManager>(SceneKit.Make("Reader", root.transform));
+		LevelManager early = SceneKit.Add<LevelManager>(SceneKit.Make("LevelManager", root.transform),
+			l => l.levelData = Game.ReadLevels(System.IO.Path.Combine(System.AppContext.BaseDirectory, "levels.json")));
+		root.SetActive(true);
+		Host.Frame();
+		Assert.Same(early, reader.found);
+		Assert.True(early);
+		Assert.Equal(2, early.worldCount);
+		PlayerPrefs.DeleteAll();
+
 		new Level(Def("1-1", 50, 100, 150)).missionScore = 100;
 		new Level(Def("1-4")).missionScore = 1;
 		StartGame();
@@ -77,11 +100,20 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void StoreShowsThePriceFailsUnpaidRestoresOnceAndHidesWhatIsBought()
 	{
+		// A fresh first scene (the last one's StoreManager destroyed), and a second StoreManager in
+		// it: each answer of the store still reaches the game once.
 		StartGame();
+		StartGame();
+		game.store.gameObject.AddComponent<StoreManager>();
+		int failed = 0;
+		System.Action<string> onFailed = item => failed++;
+		StoreManager.OnPurchaseFailed += onFailed;
 		Assert.Contains("remove_ads ($0.99)", game.Show());
 		GameObject removeAds = game.FindButton("remove_ads");
 
 		Type("click remove_ads", "wait 1s");
+		StoreManager.OnPurchaseFailed -= onFailed;
+		Assert.Equal(1, failed);
 		Assert.Equal(1, Count("store: purchase com.example.removeads failed"));
 		Assert.Equal(0, game.store.GetPurchaseCount("remove_ads"));
 		Assert.False(game.gameManager.adsRemoved);

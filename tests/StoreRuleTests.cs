@@ -102,10 +102,15 @@ public class StoreRuleTests : GameTest
 	class BackCounter : MonoBehaviour
 	{
 		public int backs;
+		public bool closes;
 
 		void OnAndroidBackButton()
 		{
 			backs++;
+			if (closes)
+			{
+				gameObject.SetActive(false);
+			}
 		}
 	}
 
@@ -124,9 +129,18 @@ public class StoreRuleTests : GameTest
 		Back();
 		Assert.Equal(1, older.backs);
 
+		// The top one closes itself before the one below it updates: that one does not take the
+		// same press.
+		newer.gameObject.SetActive(true);
+		older.closes = true;
+		older.gameObject.SetActive(false);
+		older.gameObject.SetActive(true);
+		Back();
+		Assert.Equal(new[] { 2, 1 }, new[] { older.backs, newer.backs });
+
 		AndroidBackButton.enableBackButton = false;
 		Back();
-		Assert.Equal(1, older.backs);
+		Assert.Equal(1, newer.backs);
 	}
 
 	[Fact]

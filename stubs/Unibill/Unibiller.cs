@@ -157,23 +157,11 @@ public static class Unibiller
 		mUpdater.Add(Time.realtimeSinceStartup + mAnswerDelay, answer);
 	}
 
-	/// <summary>
-	/// Listeners left by a scene the host has destroyed (Host.Clear) are skipped, so each fresh
-	/// scene meets the store as a fresh run of the game would.
-	/// </summary>
 	private static void Raise<T>(Action<T> handlers, T value)
 	{
-		if (handlers == null)
+		if (handlers != null)
 		{
-			return;
-		}
-		foreach (Action<T> handler in handlers.GetInvocationList())
-		{
-			UnityEngine.Object owner = handler.Target as UnityEngine.Object;
-			if (ReferenceEquals(owner, null) || owner)
-			{
-				handler(value);
-			}
+			handlers(value);
 		}
 	}
 
